@@ -1,0 +1,98 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+/// <summary>
+/// Test screen that downloads an AssetBundle manifest, then every bundle it lists, and shows a
+/// background sprite from whichever bundle holds the title image.
+/// </summary>
+public class AssetBundleTest : MonoBehaviour
+{
+		public Image image;
+		public void OnLoadImage ()
+		{
+		
+				StartCoroutine (DownloadAndCache ("http://192.168.56.222/AssetBundleTest/iOS", "bg_title_01", 0));
+		}
+
+		public void OnLoadImage2 ()
+		{
+		
+				StartCoroutine (DownloadAndCache ("http://192.168.56.222/AssetBundleTest/bg", "bg_title_01", 0));
+		}
+
+		IEnumerator DownloadAndCache (string bundleURL, string assetName, int version)
+		{
+		
+
+				// Bundles must not be read before the cache system is ready, so this waits one
+				// frame per check.
+				while (!Caching.ready) {
+						yield return null;
+				}
+
+				using (WWW www = new WWW(bundleURL)) {
+						yield return www;
+						if (www.error != null) {
+								throw new UnityException ("WWW download had an error" + www.error);
+						}
+		
+
+						//キャッシュされているAssetBundle
+						AssetBundle bundle = www.assetBundle;
+
+						//AssetBundle上の全アセット名
+						var assetList = bundle.GetAllAssetNames ();
+						// Every asset in the first bundle is loaded as an AssetBundleManifest, and
+						// each bundle name it lists is downloaded in turn.
+						foreach (var asset in assetList) {
+								//名前指定でAssetBundle情報を取得
+								var bundleManifest = bundle.LoadAsset<AssetBundleManifest> (asset);
+								//AssetBundleManifestに含まれるAssetBundle名を全て取得
+								var bundleNames = bundleManifest.GetAllAssetBundles ();
+
+								foreach (var bundleName in bundleNames) {
+										WWW downLoad = new WWW("http://192.168.56.222/AssetBundleTest/"+bundleName);
+										yield return downLoad;
+								
+
+										//キャッシュされているAssetBundle
+										AssetBundle assetBundle =downLoad.assetBundle;
+
+										//AssetBundle上の全アセット名
+
+										var nameList = assetBundle.GetAllAssetNames ();
+										foreach (var name in nameList) {
+												if (assetName == string.Empty) {
+														continue;
+												}
+												// The sprite is set only from a bundle that contains
+												// this exact path, but it is loaded by assetName.
+												if (name == "assets/images/bg/bg_title_01.png") {
+
+														image.sprite = assetBundle.LoadAsset<Sprite> (assetName);
+												}
+										}
+
+
+								}
+
+
+						}
+		
+
+						// Unload(false) frees the manifest bundle but keeps objects already loaded
+						// from it.
+						bundle.Unload(false);
+			
+				}
+		
+		}
+
+		void OnGUI() {
+		
+				GUILayout.Label(Application.persistentDataPath.ToString());
+		
+		}
+}
