@@ -10,16 +10,18 @@ using UnityEngine.UI;
 public class AssetBundleTest : MonoBehaviour
 {
 		public Image image;
+		[SerializeField]
+		string remoteUrl = "http://192.168.56.222/AssetBundleTest/";
 		public void OnLoadImage ()
 		{
 		
-				StartCoroutine (DownloadAndCache ("http://192.168.56.222/AssetBundleTest/iOS", "bg_title_01", 0));
+				StartCoroutine (DownloadAndCache (remoteUrl + "iOS", "bg_title_01", 0));
 		}
 
 		public void OnLoadImage2 ()
 		{
 		
-				StartCoroutine (DownloadAndCache ("http://192.168.56.222/AssetBundleTest/bg", "bg_title_01", 0));
+				StartCoroutine (DownloadAndCache (remoteUrl + "bg", "bg_title_01", 0));
 		}
 
 		IEnumerator DownloadAndCache (string bundleURL, string assetName, int version)
@@ -53,7 +55,7 @@ public class AssetBundleTest : MonoBehaviour
 								var bundleNames = bundleManifest.GetAllAssetBundles ();
 
 								foreach (var bundleName in bundleNames) {
-										WWW downLoad = new WWW("http://192.168.56.222/AssetBundleTest/"+bundleName);
+										WWW downLoad = new WWW(remoteUrl+bundleName);
 										yield return downLoad;
 								
 

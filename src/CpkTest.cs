@@ -9,7 +9,8 @@ using System.IO;
 /// </summary>
 public class CpkTest : MonoBehaviour
 {
-    private const string RemoteUrl = "http://192.168.56.222/AssetBundleTest/";
+    [SerializeField]
+    private string remoteUrl = "http://192.168.56.222/AssetBundleTest/";
     private const string ImageFilename = "bg/bg_title_01.png";
     private const string CpkFilename = "test.cpk";
 
@@ -38,7 +39,7 @@ public class CpkTest : MonoBehaviour
         localImagePath = Path.Combine(CriWare.installTargetPath, ImageFilename);
 
         // リモートCPKのパス
-        remoteCpkPath = Path.Combine(RemoteUrl, CpkFilename);
+        remoteCpkPath = Path.Combine(remoteUrl, CpkFilename);
     }
 
     private void OnDisable()

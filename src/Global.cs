@@ -1,0 +1,6 @@
+public static class Global {
+
+	#region Resources
+	public const string achievementIconAtlasImage = "Atlas/AchievementIcon";
+	#endregion
+}

@@ -1,0 +1,12 @@
+public class PlayerData {
+
+	#region Types
+	public enum eGameLevel
+	{
+		EASY,
+		NORMAL,
+		HARD,
+		ENDLESS
+	}
+	#endregion
+}

@@ -1,0 +1,8 @@
+public enum eActivePlatform
+{
+	All,
+	None,
+	Android,
+	iOS,
+	UnityEditor
+}
