@@ -70,9 +70,7 @@ public static class CriFsUtility {
 			request.error = "file not found: " + path;
 			return request;
 		}
-		var data = new MemoryStream();
-		entry.Open().CopyTo(data);
-		request.bytes = data.ToArray();
+		request.bytes = AssetBundle.Read(entry);
 		return request;
 	}
 }

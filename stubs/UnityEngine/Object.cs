@@ -118,6 +118,7 @@ namespace UnityEngine {
 		internal void Remove() {
 			destroyed = true;
 			scene.Remove(this);
+			components.ForEach(c => c.destroyed = true);
 			foreach (Transform child in transform.children)
 				child.gameObject.Remove();
 		}

@@ -39,13 +39,17 @@ namespace UnityEngine {
 			ZipArchiveEntry entry = archive.Entries.FirstOrDefault(e => e.FullName.ToLowerInvariant() == name.ToLowerInvariant() || Path.GetFileNameWithoutExtension(e.Name) == name);
 			if (entry == null)
 				return null;
+			if (entry.Name.EndsWith(".png"))
+				return Sprite.FromPng(Read(entry), Path.GetFileNameWithoutExtension(entry.Name)) as T;
+			if (entry.Name == "assetbundlemanifest")
+				return new AssetBundleManifest { bundles = System.Text.Encoding.UTF8.GetString(Read(entry)).Split('\n', StringSplitOptions.RemoveEmptyEntries) } as T;
+			return null;
+		}
+
+		internal static byte[] Read(ZipArchiveEntry entry) {
 			var data = new MemoryStream();
 			entry.Open().CopyTo(data);
-			if (entry.Name.EndsWith(".png"))
-				return Sprite.FromPng(data.ToArray(), Path.GetFileNameWithoutExtension(entry.Name)) as T;
-			if (entry.Name == "assetbundlemanifest")
-				return new AssetBundleManifest { bundles = System.Text.Encoding.UTF8.GetString(data.ToArray()).Split('\n', StringSplitOptions.RemoveEmptyEntries) } as T;
-			return null;
+			return data.ToArray();
 		}
 
 		public void Unload(bool unloadAllLoadedObjects) => archive.Dispose();
