@@ -1,5 +1,4 @@
-// Does the Unity player's part for the scripts in src/: builds each screen's scene and prefabs, sets
-// their serialized fields, runs the frames, presses the buttons and prints what the screen shows.
+// The Unity player's part: builds each screen's objects, runs the frames, presses the buttons, prints what shows.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -46,11 +46,17 @@ public class AssetBundleTest : MonoBehaviour
 
 						//AssetBundle上の全アセット名
 						var assetList = bundle.GetAllAssetNames ();
-						// Every asset in the first bundle is loaded as an AssetBundleManifest, and
+						// Each AssetBundleManifest in the first bundle is read, and
 						// each bundle name it lists is downloaded in turn.
 						foreach (var asset in assetList) {
 								//名前指定でAssetBundle情報を取得
 								var bundleManifest = bundle.LoadAsset<AssetBundleManifest> (asset);
+								if (bundleManifest == null) {
+										if (asset == "assets/images/bg/bg_title_01.png") {
+												image.sprite = bundle.LoadAsset<Sprite> (assetName);
+										}
+										continue;
+								}
 								//AssetBundleManifestに含まれるAssetBundle名を全て取得
 								var bundleNames = bundleManifest.GetAllAssetBundles ();
 
@@ -76,6 +82,8 @@ public class AssetBundleTest : MonoBehaviour
 														image.sprite = assetBundle.LoadAsset<Sprite> (assetName);
 												}
 										}
+										assetBundle.Unload(false);
+										downLoad.Dispose();
 
 
 								}

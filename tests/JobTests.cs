@@ -99,8 +99,11 @@ public class JobTests {
 	[InlineData("missing", "no sprite")]
 	public void AssetBundleScreenShowsTheTitleBackground(string folder, string shown) {
 		AssetBundleTest screen = AssetBundleScreen(new Uri(Path.Combine(AppContext.BaseDirectory, folder) + "/").AbsoluteUri);
-		screen.OnLoadImage();
-		Assert.StartsWith(shown, Show(screen.image));
+		foreach (Action press in new Action[] { screen.OnLoadImage, screen.OnLoadImage2 }) {
+			screen.image.sprite = null;
+			press();
+			Assert.StartsWith(shown, Show(screen.image));
+		}
 	}
 
 	[Fact]

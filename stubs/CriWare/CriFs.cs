@@ -1,5 +1,4 @@
-// A plain stand-in for the CRI File System middleware: installs a file, binds a CPK (here a zip archive)
-// and reads files from the bound CPKs. Every request is done when it is made.
+// A plain stand-in for the CRI File System: a CPK is a zip archive; every request is done when it is made.
 using System;
 using System.Collections.Generic;
 using System.IO;

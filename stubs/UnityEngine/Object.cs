@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine: the scene's objects, components and messages that the project calls.
+// A plain stand-in for the Unity engine: the scene's objects, components and messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
-// A plain stand-in for the Unity engine: the value types, assets, services, UI, events and scenes that the
-// project calls. Scenes are names without contents.
+// A plain stand-in for the Unity engine: the types, services and scenes (names without contents) the project calls.
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;

@@ -1,6 +1,8 @@
-// A plain stand-in for the Unity engine's downloads and AssetBundles. Here a bundle is a zip archive of
-// its assets, and a manifest bundle holds the one entry assetbundlemanifest, listing a bundle name a line.
+// A plain stand-in for the Unity engine's downloads and AssetBundles. A bundle is a zip archive of its
+// assets, a manifest bundle has one entry assetbundlemanifest listing a bundle name a line. As in Unity,
+// a bundle still loaded is not loaded again.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -10,9 +12,11 @@ namespace UnityEngine {
 	public class WWW : IDisposable {
 		static readonly HttpClient client = new HttpClient();
 		readonly byte[] bytes;
+		readonly string url;
 		public string error;
 
 		public WWW(string url) {
+			this.url = url;
 			try {
 				bytes = Download(url);
 			} catch (Exception e) {
@@ -25,12 +29,13 @@ namespace UnityEngine {
 			return uri.IsFile ? File.ReadAllBytes(uri.LocalPath) : client.GetByteArrayAsync(uri).GetAwaiter().GetResult();
 		}
 
-		public AssetBundle assetBundle => bytes == null ? null : new AssetBundle { archive = new ZipArchive(new MemoryStream(bytes)) };
+		public AssetBundle assetBundle => bytes == null || !AssetBundle.loaded.Add(url) ? null : new AssetBundle { archive = new ZipArchive(new MemoryStream(bytes)), name = url };
 
 		public void Dispose() { }
 	}
 
 	public class AssetBundle : Object {
+		internal static readonly HashSet<string> loaded = new HashSet<string>();
 		internal ZipArchive archive;
 
 		public string[] GetAllAssetNames() => archive.Entries.Select(e => e.FullName.ToLowerInvariant()).ToArray();
@@ -52,7 +57,10 @@ namespace UnityEngine {
 			return data.ToArray();
 		}
 
-		public void Unload(bool unloadAllLoadedObjects) => archive.Dispose();
+		public void Unload(bool unloadAllLoadedObjects) {
+			archive.Dispose();
+			loaded.Remove(name);
+		}
 	}
 
 	public class AssetBundleManifest : Object {
