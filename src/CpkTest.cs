@@ -107,8 +107,6 @@ public class CpkTest : MonoBehaviour
     private IEnumerator Install(string src_path, string install_path, int request_index) {
         installRequest[request_index] = CriFsUtility.Install(null, src_path, install_path);
         yield return installRequest[request_index].WaitForDone(this);
-        if (installRequest[request_index].error == null) {
-        }
 		
        
         // The slot is cleared once the request is done, so reset() only stops requests still
