@@ -102,7 +102,7 @@ public class AssetBundleTest : MonoBehaviour
 
 		void OnGUI() {
 		
-				GUILayout.Label(Application.persistentDataPath.ToString());
+				GUILayout.Label(Application.persistentDataPath);
 		
 		}
 }
