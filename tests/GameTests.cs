@@ -8,11 +8,11 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static Program;
 
-public class JobTests {
+public class GameTests {
 	const string thirdRow = "Clear III | Clear 5 songs | icon icon_clear | locked";
 	static readonly string[] closed = { "opener shown, closer hidden, height 150", thirdRow };
 
-	public JobTests() {
+	public GameTests() {
 		SceneManager.LoadScene("Test", LoadSceneMode.Single);
 		SaveAchieved(1, 2, 11, 12);
 	}
